@@ -67,6 +67,10 @@ namespace Telnorix
                 if (m_started)
                 {
                     m_process.StandardInput.WriteLine("q");
+                    if (!m_process.WaitForExit(1000))
+                    {
+                        m_process.Kill();
+                    }
                 }
           
                 m_process.Close();
