@@ -137,7 +137,15 @@ namespace LorviLor
 
         private void LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            System.Diagnostics.Process.Start(m_link.Text);
+            try
+            {
+                System.Diagnostics.Process.Start(m_link.Text);
+            }
+            catch (System.ComponentModel.Win32Exception)
+            {
+                // Mono's shell execute does not open a URL here; xdg-open does.
+                System.Diagnostics.Process.Start("xdg-open", m_link.Text);
+            }
         }
 
         protected override void OnFormClosing(FormClosingEventArgs e)
