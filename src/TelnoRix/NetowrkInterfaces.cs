@@ -85,7 +85,7 @@ namespace Telnorix
             foreach (System.Net.NetworkInformation.NetworkInterface adapter in nics)
             {
 
-                System.Net.NetworkInformation.IPv4InterfaceProperties p = adapter.GetIPProperties().GetIPv4Properties();
+                System.Net.NetworkInformation.IPv4InterfaceProperties p = adapter.Supports(System.Net.NetworkInformation.NetworkInterfaceComponent.IPv4) ? adapter.GetIPProperties().GetIPv4Properties() : null;
          
                 if (p != null)
                 {
@@ -110,7 +110,7 @@ namespace Telnorix
             foreach (System.Net.NetworkInformation.NetworkInterface adapter in nics)
             {
                 System.Net.NetworkInformation.IPInterfaceProperties properties = adapter.GetIPProperties();
-                System.Net.NetworkInformation.IPv4InterfaceProperties p = properties.GetIPv4Properties();
+                System.Net.NetworkInformation.IPv4InterfaceProperties p = adapter.Supports(System.Net.NetworkInformation.NetworkInterfaceComponent.IPv4) ? properties.GetIPv4Properties() : null;
                 if (p != null)
                 {
                     if (p.Index == index)
@@ -137,7 +137,7 @@ namespace Telnorix
             foreach (System.Net.NetworkInformation.NetworkInterface adapter in nics)
             {
                 System.Net.NetworkInformation.IPInterfaceProperties properties = adapter.GetIPProperties();
-                System.Net.NetworkInformation.IPv4InterfaceProperties p = properties.GetIPv4Properties();
+                System.Net.NetworkInformation.IPv4InterfaceProperties p = adapter.Supports(System.Net.NetworkInformation.NetworkInterfaceComponent.IPv4) ? properties.GetIPv4Properties() : null;
                 if (p != null)
                 {
                     if (p.Index == index)
@@ -163,7 +163,7 @@ namespace Telnorix
             foreach (System.Net.NetworkInformation.NetworkInterface adapter in nics)
             {
                 System.Net.NetworkInformation.IPInterfaceProperties properties = adapter.GetIPProperties();
-                System.Net.NetworkInformation.IPv4InterfaceProperties p = properties.GetIPv4Properties();
+                System.Net.NetworkInformation.IPv4InterfaceProperties p = adapter.Supports(System.Net.NetworkInformation.NetworkInterfaceComponent.IPv4) ? properties.GetIPv4Properties() : null;
         
                 if (p != null)
                 {
@@ -181,7 +181,7 @@ namespace Telnorix
             foreach (System.Net.NetworkInformation.NetworkInterface adapter in nics)
             {
                 System.Net.NetworkInformation.IPInterfaceProperties properties = adapter.GetIPProperties();
-                System.Net.NetworkInformation.IPv4InterfaceProperties p = properties.GetIPv4Properties();
+                System.Net.NetworkInformation.IPv4InterfaceProperties p = adapter.Supports(System.Net.NetworkInformation.NetworkInterfaceComponent.IPv4) ? properties.GetIPv4Properties() : null;
 
                 if (p != null)
                 {
@@ -200,7 +200,7 @@ namespace Telnorix
             foreach (System.Net.NetworkInformation.NetworkInterface adapter in nics)
             {
                 System.Net.NetworkInformation.IPInterfaceProperties properties = adapter.GetIPProperties();
-                System.Net.NetworkInformation.IPv4InterfaceProperties p = properties.GetIPv4Properties();
+                System.Net.NetworkInformation.IPv4InterfaceProperties p = adapter.Supports(System.Net.NetworkInformation.NetworkInterfaceComponent.IPv4) ? properties.GetIPv4Properties() : null;
 
                 if (p != null)
                 {
