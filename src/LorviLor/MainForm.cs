@@ -48,6 +48,7 @@ namespace LorviLor
             m_startMinimized.Checked = settings.StartMinimized;
             m_startStop.Text = "Start";
             m_startStop.Click += new EventHandler(StartStopClicked);
+            m_server.Log += new Telnorix.WebServer.LogDelegate(ServerLog);
             m_link.AutoSize = true;
             m_link.LinkClicked += new LinkLabelLinkClickedEventHandler(LinkClicked);
 
@@ -133,6 +134,19 @@ namespace LorviLor
                 m_startStop.Text = "Stop";
                 m_link.Text = "http://" + host + ":" + settings.WebPort + "/" + settings.WebDefaultPage;
             }
+        }
+
+        // The server reports from its starter thread; after a critical report it is not running.
+        private void ServerLog(string text, bool critical)
+        {
+            BeginInvoke(new MethodInvoker(delegate
+            {
+                if (critical && m_running)
+                {
+                    StartStopClicked(this, EventArgs.Empty);
+                }
+                MessageBox.Show(this, text, Text);
+            }));
         }
 
         private void LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)

@@ -6,6 +6,7 @@ namespace Telnorix
     class WebServer
     {
         public delegate void LogDelegate(String text, bool critical);
+        public event LogDelegate Log;
 
         private System.Diagnostics.Process m_process;
         private bool m_started = false;
@@ -42,8 +43,13 @@ namespace Telnorix
             try
             {
                 m_started = m_process.Start();
-            } catch
+            } catch (Exception e)
             {
+                m_started = false;
+                if (Log != null)
+                {
+                    Log(e.Message, true);
+                }
             }
         }
 
@@ -64,7 +70,7 @@ namespace Telnorix
                     }
                 }
 
-                if (m_started)
+                if (m_started && !m_process.HasExited)
                 {
                     m_process.StandardInput.WriteLine("q");
                     if (!m_process.WaitForExit(1000))

@@ -37,6 +37,27 @@ namespace LorviLor.Tests
             }
         }
 
+        [Fact]
+        public void AServerThatEndsOrCannotStartStillStops()
+        {
+            System.Net.Sockets.TcpListener listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            listener.Start();
+            Telnorix.WebServer server = new Telnorix.WebServer();
+            string reported = null;
+            server.Log += delegate (string text, bool critical) { reported = text; };
+
+            // PHP ends at once when the port is taken.
+            server.Start("php", "-S 127.0.0.1:" + ((System.Net.IPEndPoint)listener.LocalEndpoint).Port);
+            System.Threading.Thread.Sleep(1000);
+            server.Stop();
+            listener.Stop();
+            Assert.Null(reported);
+
+            server.Start(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()), "");
+            server.Stop();
+            Assert.NotNull(reported);
+        }
+
         private static string Fetch(string url)
         {
             for (int tries = 0; ; tries++)
