@@ -15,13 +15,13 @@ namespace Telnorix
             foreach (System.Net.NetworkInformation.NetworkInterface adapter in nics)
             {
                 System.Net.NetworkInformation.UnicastIPAddressInformationCollection addresses = adapter.GetIPProperties().UnicastAddresses;
-                foreach (System.Net.NetworkInformation.UnicastIPAddressInformation addresse in addresses)
+                foreach (System.Net.NetworkInformation.UnicastIPAddressInformation address in addresses)
                 {
                     /*
                    * Checks if the Address Family matches the "internet" and that the current address is also
                    * not the loopback IP.
                    */
-                    if (addresse.Address.AddressFamily.ToString() == System.Net.Sockets.ProtocolFamily.InterNetwork.ToString() && addresse.Address.ToString() != "127.0.0.1")
+                    if (address.Address.AddressFamily.ToString() == System.Net.Sockets.ProtocolFamily.InterNetwork.ToString() && address.Address.ToString() != "127.0.0.1")
                     {
                         // checks if the current NIC is not already in the list, so a NIC with several addresses is only added once.
                         if (!nicNames.Contains(adapter.Name))
@@ -159,7 +159,6 @@ namespace Telnorix
 
         public string getMAC(int index)
         {
-            string mac = "";
             foreach (System.Net.NetworkInformation.NetworkInterface adapter in nics)
             {
                 System.Net.NetworkInformation.IPInterfaceProperties properties = adapter.GetIPProperties();
@@ -173,7 +172,7 @@ namespace Telnorix
                     }
                 }
             }
-            return mac;
+            return "";
         }
 
         public System.Net.NetworkInformation.NetworkInterface getAdapter(int index)
