@@ -40,7 +40,7 @@ namespace LorviLor
             m_nic.SelectedItem = settings.WebNIC;
             m_details.AutoSize = true;
             m_port.Minimum = 1;
-            m_port.Maximum = 65535;
+            m_port.Maximum = ushort.MaxValue;
             m_port.Value = settings.WebPort;
             m_phpPath.Text = settings.PHPPath;
             m_defaultPage.Text = settings.WebDefaultPage;
